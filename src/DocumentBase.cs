@@ -1,0 +1,11 @@
+using PELDEBEX.ServerCluster.Database;
+
+namespace PELDEBEX.ServerCluster.Document
+{
+	/// <summary>
+	/// Contains methods for database access.
+	/// </summary>
+	public class DocumentBase : EntityDao<Document>
+	{
+	}
+}
