@@ -21,7 +21,7 @@ namespace PELDEBEX.ServerCluster.Document
 		public static IList<DocumentCategory> ReadAll(Access access)
 		{
 			// build the query
-			string query = Queries.DocumentCategory.LoadAllQuery;
+			string query = Queries.DocumentCategory.ReadAll;
 
 			// run the query
 			return EntityDao<DocumentCategory>.LoadAll(access, query);
@@ -33,7 +33,7 @@ namespace PELDEBEX.ServerCluster.Document
 		/// </summary>
 		public static DocumentCategory ReadRoot(Access access)
 		{
-			string query = Queries.DocumentCategory.LoadRootQuery;
+			string query = Queries.DocumentCategory.ReadRoot;
 			IList<DocumentCategory> documentCategories = EntityDao<DocumentCategory>.LoadAll(access, query);
 			if (documentCategories.Count == 0)
 				return null;
@@ -62,7 +62,7 @@ namespace PELDEBEX.ServerCluster.Document
 		/// Makes sure every category path in lines exists as a folder chain under the entity's root
 		/// folder, creating only the missing levels and never removing extra folders.
 		/// </summary>
-		private static void ParseLine(Access access, Entity entity, Guid ownerId, IList<string> lines)
+		private static void ParseLine(Access access, Object.Entity entity, Guid ownerId, IList<string> lines)
 		{
 			if (lines.Count == 0)
 				return;
@@ -149,7 +149,7 @@ namespace PELDEBEX.ServerCluster.Document
 						progress.Report(new AsyncRequestProgress(AsyncRequestStatus.Information, j++, i, "Os Componentes das Campanhas..."));
 					if (token.IsCancellationRequested == true)
 						token.ThrowIfCancellationRequested();
-					Entity entity = new Entity { EntityType = EntityType.Campaign, Id = ownerEntity.Id };
+					Object.Entity entity = new Object.Entity { EntityType = EntityType.Campaign, Id = ownerEntity.Id };
 					ParseLine(access, entity, ownerEntity.OwnerId, lines);
 				}
 				IList<OwnerEntity> ownerEntities2 = ReadOwnerEntity(access, EntityType.Launch);
@@ -163,7 +163,7 @@ namespace PELDEBEX.ServerCluster.Document
 						progress.Report(new AsyncRequestProgress(AsyncRequestStatus.Information, j++, i, "Os Componentes dos Lançamentos..."));
 					if (token.IsCancellationRequested == true)
 						token.ThrowIfCancellationRequested();
-					Entity entity = new Entity { EntityType = EntityType.Launch, Id = ownerEntity.Id };
+					Object.Entity entity = new Object.Entity { EntityType = EntityType.Launch, Id = ownerEntity.Id };
 					ParseLine(access, entity, ownerEntity.OwnerId, lines);
 				}
 				IList<OwnerEntity> ownerEntities3 = ReadOwnerEntity(access, EntityType.Lead);
@@ -177,7 +177,7 @@ namespace PELDEBEX.ServerCluster.Document
 						progress.Report(new AsyncRequestProgress(AsyncRequestStatus.Information, j++, i, "Os Componentes dos Melhores Lendas..."));
 					if (token.IsCancellationRequested == true)
 						token.ThrowIfCancellationRequested();
-					Entity entity = new Entity { EntityType = EntityType.Lead, Id = ownerEntity.Id };
+					Object.Entity entity = new Object.Entity { EntityType = EntityType.Lead, Id = ownerEntity.Id };
 					ParseLine(access, entity, ownerEntity.OwnerId, lines);
 				}
 				IList<OwnerEntity> ownerEntities4 = ReadOwnerEntity(access, EntityType.Member);
@@ -191,7 +191,7 @@ namespace PELDEBEX.ServerCluster.Document
 						progress.Report(new AsyncRequestProgress(AsyncRequestStatus.Information, j++, i, "Os Componentes do Membro..."));
 					if (token.IsCancellationRequested == true)
 						token.ThrowIfCancellationRequested();
-					Entity entity = new Entity { EntityType = EntityType.Member, Id = ownerEntity.Id };
+					Object.Entity entity = new Object.Entity { EntityType = EntityType.Member, Id = ownerEntity.Id };
 					ParseLine(access, entity, ownerEntity.OwnerId, lines);
 				}
 				if (token.IsCancellationRequested == true)

@@ -48,9 +48,12 @@ namespace PELDEBEX.ServerCluster.Document
 			documentLong.Document.VersionId = Guid.Empty;
 			documentLong.Document.LatestVersionId = versionId;
 			documentLong.BinaryFileId = verRequest.BinaryFileId;
+			documentLong.Document.BinaryFileId = verRequest.BinaryFileId;
 			documentLong.Document.VersionCount = 1;
 			Guid documentId = EntityDao<Document>.Insert(access, documentLong.Document);
 			documentLong.Document.Id = documentId;
+			version.DocumentId = documentId;
+			EntityDao<Version>.Update(access, version);
 
 			//link the folder and document
 			DocumentFolder documentFolder = new DocumentFolder
@@ -113,7 +116,7 @@ namespace PELDEBEX.ServerCluster.Document
 			ItemRelationOps.Insert(access, docLong.ItemRelation);
 		}
 
-		public static void MoveSpecial(Access access, DocumentLong docLong, Entity origOwnerEntity, FolderShort sourceFolder)
+		public static void MoveSpecial(Access access, DocumentLong docLong, Object.Entity origOwnerEntity, FolderShort sourceFolder)
 		{
 			DocumentFolderOps.Update(access, docLong.Document.Id, sourceFolder.FolderId, docLong.FolderShort.FolderId);
 
@@ -161,7 +164,7 @@ namespace PELDEBEX.ServerCluster.Document
 		/// case, or creating it, then inserts the document into the last folder. With no
 		/// folderNames the document goes into the starting folder.
 		/// </summary>
-		public static Guid Insert(Access access, DocumentLong document, string[] folderNames, Entity entity)
+		public static Guid Insert(Access access, DocumentLong document, string[] folderNames, Object.Entity entity)
 		{
 			//loop and check if we at the folder level we want to insert into
 			//if not then we need to create it
@@ -179,6 +182,7 @@ namespace PELDEBEX.ServerCluster.Document
 					{
 						fFound = true;
 						fId = folder.FolderId;
+						fName = folder.Name;
 					}
 				}
 
@@ -194,8 +198,6 @@ namespace PELDEBEX.ServerCluster.Document
 					};
 
 					currentParentId = FolderOps.Insert(access, folder, entity);
-					// fName changes only when a folder is created; when every folder already
-					// exists it keeps the starting folder's name.
 					fName = folderName;
 				}
 			}
@@ -230,6 +232,7 @@ namespace PELDEBEX.ServerCluster.Document
 			string query = Queries.Folder.LoadAllByFolderId;
 			Parameters parameters = new Parameters();
 			parameters.Add(Tags.ParentId, srcFolderId);
+			parameters.Add("srcParentId", srcFolderId);
 			var items = EntityDao<DocumentFolder>.LoadAll(access, query, parameters);
 
 			foreach(var item in items)
@@ -503,6 +506,7 @@ namespace PELDEBEX.ServerCluster.Document
 			//save new version
 			Version version = new Version
 			{
+				DocumentId = documentOut.Id,
 				Label = "CheckOut",
 				CreatedOn = now,
 				CommentId = Guid.Empty,

@@ -26,7 +26,7 @@ namespace PELDEBEX.ServerCluster.Document
 			string query = Queries.DocumentTemplate.LoadByExtQuery;
 			Parameters parameters = new Parameters();
 			// The extension is passed as a parameter rather than formatted into the SQL.
-			parameters.Add("@DocumentTemplateExt", ext);
+			parameters.Add("@Extension", ext);
 			return EntityDao<DocumentTemplate>.Load(access, query, parameters);
 		}
 	}

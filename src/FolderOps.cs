@@ -246,6 +246,7 @@ namespace PELDEBEX.ServerCluster.Document
             Parameters param = new Parameters();
             string query = Queries.Folder.LoadChildFolders;
             param.Add("srcParentId", srcParentId);
+            param.Add("ParentId", srcParentId);
             var childFolders = EntityDao<Folder>.LoadAll(access, query, param, 120);
 
             foreach (var item in childFolders)

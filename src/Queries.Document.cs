@@ -15,6 +15,13 @@ namespace PELDEBEX.ServerCluster.Document
                 WHERE BinaryFileId = @BinaryFileId
             ";
 
+            /// <summary>
+            /// Selects the open task (State 1 or 2) of one document.
+            /// </summary>
+            public static readonly string LoadDocumentTaskQuery = @"
+                SELECT Id FROM ApplicationTask WHERE DocumentId = @DocumentId AND State IN (1, 2)
+            ";
+
             public static string UpdateIndexFieldQuery = @"UPDATE  [dbo].[DocumentIndexItem]
                     SET 
                        [DateTimeValue] = @DateTimeValue

@@ -1,0 +1,237 @@
+-- The tables of the document part: every table and column that its queries and model classes use.
+-- Types that SQL Server and SQLite both take; no GO, no IDENTITY.
+
+CREATE TABLE DocumentCategory (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    ParentId UNIQUEIDENTIFIER,
+    CategoryName NVARCHAR(255),
+    IsRemoved BIT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE Folder (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    ParentId UNIQUEIDENTIFIER,
+    OwnerId UNIQUEIDENTIFIER,
+    Name NVARCHAR(255),
+    Description NVARCHAR(1000),
+    IsRemoved BIT NOT NULL DEFAULT 0,
+    Created DATETIME DEFAULT CURRENT_TIMESTAMP,
+    Creator UNIQUEIDENTIFIER,
+    LastModified DATETIME DEFAULT CURRENT_TIMESTAMP,
+    Modifier UNIQUEIDENTIFIER
+);
+
+CREATE TABLE ItemRelation (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    LeftType NVARCHAR(50),
+    LeftId UNIQUEIDENTIFIER,
+    RightType NVARCHAR(50),
+    RightId UNIQUEIDENTIFIER,
+    IsRemoved BIT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE Document (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    Name NVARCHAR(255),
+    Size BIGINT,
+    CreatedOn DATETIME,
+    ModifiedOn DATETIME,
+    VersionId UNIQUEIDENTIFIER,
+    LatestVersionId UNIQUEIDENTIFIER,
+    VersionCount INT,
+    CheckoutUserId UNIQUEIDENTIFIER,
+    CheckoutDate DATETIME,
+    TaskId UNIQUEIDENTIFIER,
+    DocTemplateId UNIQUEIDENTIFIER,
+    BinaryFileId UNIQUEIDENTIFIER,
+    State INT,
+    Number NVARCHAR(100),
+    DocumentNo NVARCHAR(100),
+    PartNo NVARCHAR(100),
+    Description NVARCHAR(1000),
+    FileDescription NVARCHAR(1000),
+    PageCount INT,
+    FlagNo INT,
+    ProcessNo INT,
+    Category INT,
+    CategoryText NVARCHAR(255),
+    PrimaryVersionId UNIQUEIDENTIFIER,
+    LastVersionId UNIQUEIDENTIFIER,
+    FinalVersionId UNIQUEIDENTIFIER,
+    ApprovedVersionId UNIQUEIDENTIFIER,
+    PdfId UNIQUEIDENTIFIER,
+    PdfStatus INT,
+    EditSchemaId UNIQUEIDENTIFIER,
+    EnableReset BIT,
+    Flag INT,
+    UpdateIndex BIT,
+    ProgressStatus INT,
+    Status INT,
+    FinishedTime DATETIME,
+    FinishedUserId UNIQUEIDENTIFIER,
+    FrozenDocumentId UNIQUEIDENTIFIER,
+    ReIndexLevel INT,
+    IsRemoved BIT NOT NULL DEFAULT 0,
+    RemoveTime DATETIME,
+    Created DATETIME DEFAULT CURRENT_TIMESTAMP,
+    Creator UNIQUEIDENTIFIER,
+    LastModified DATETIME DEFAULT CURRENT_TIMESTAMP,
+    Modifier UNIQUEIDENTIFIER
+);
+
+CREATE TABLE [Version] (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    DocumentId UNIQUEIDENTIFIER,
+    Label NVARCHAR(255),
+    CreatedOn DATETIME,
+    CommentId UNIQUEIDENTIFIER,
+    CheckInUserId UNIQUEIDENTIFIER,
+    Size BIGINT,
+    BinaryFileId UNIQUEIDENTIFIER,
+    Status NVARCHAR(50),
+    Name NVARCHAR(255),
+    PartNo NVARCHAR(100),
+    Revision NVARCHAR(100),
+    Prev UNIQUEIDENTIFIER DEFAULT '00000000-0000-0000-0000-000000000000',
+    ParentId UNIQUEIDENTIFIER,
+    Children NVARCHAR(1000),
+    Comment NVARCHAR(1000),
+    Comparable BIT,
+    Extension NVARCHAR(50),
+    SizeHigh INT,
+    SizeLow INT,
+    SourceFrom NVARCHAR(255),
+    CheckoutTime DATETIME,
+    CheckinTime DATETIME,
+    IsRemoved BIT NOT NULL DEFAULT 0,
+    IsBeta BIT NOT NULL DEFAULT 0,
+    Created DATETIME DEFAULT CURRENT_TIMESTAMP,
+    Creator UNIQUEIDENTIFIER,
+    LastModified DATETIME DEFAULT CURRENT_TIMESTAMP,
+    Modifier UNIQUEIDENTIFIER
+);
+
+CREATE TABLE DocumentVersion (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    DocumentId UNIQUEIDENTIFIER,
+    VersionId UNIQUEIDENTIFIER
+);
+
+CREATE TABLE DocumentFolder (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    DocumentId UNIQUEIDENTIFIER,
+    FolderId UNIQUEIDENTIFIER,
+    Created DATETIME DEFAULT CURRENT_TIMESTAMP,
+    Creator UNIQUEIDENTIFIER,
+    LastModified DATETIME DEFAULT CURRENT_TIMESTAMP,
+    Modifier UNIQUEIDENTIFIER
+);
+
+CREATE TABLE DocumentType (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    Name NVARCHAR(255)
+);
+
+CREATE TABLE DocumentTemplate (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    Name NVARCHAR(255),
+    Extension NVARCHAR(50),
+    FolderId UNIQUEIDENTIFIER
+);
+
+CREATE TABLE DocumentIndexItem (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    DocumentId UNIQUEIDENTIFIER,
+    VersionId UNIQUEIDENTIFIER,
+    IndexId UNIQUEIDENTIFIER,
+    DateTimeValue DATETIME,
+    TextValue NVARCHAR(1000),
+    NumberValue FLOAT,
+    EntityType NVARCHAR(50),
+    EntityId UNIQUEIDENTIFIER
+);
+
+CREATE TABLE IndexDefinition (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    DocTemplateId UNIQUEIDENTIFIER,
+    UsePropertyFormula BIT,
+    ModifiedTime DATETIME,
+    FormatType INT,
+    FileNameStructure NVARCHAR(255)
+);
+
+CREATE TABLE DocumentRelation (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    DocumentId UNIQUEIDENTIFIER,
+    EntityType NVARCHAR(50),
+    EntityId UNIQUEIDENTIFIER,
+    RelationType INT,
+    IsRemoved BIT NOT NULL DEFAULT 0,
+    RemoveTime DATETIME,
+    Created DATETIME DEFAULT CURRENT_TIMESTAMP,
+    Creator UNIQUEIDENTIFIER,
+    LastModified DATETIME DEFAULT CURRENT_TIMESTAMP,
+    Modifier UNIQUEIDENTIFIER
+);
+
+CREATE TABLE DocumentView (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    DocumentId UNIQUEIDENTIFIER,
+    IsRemoved BIT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE ApplicationTask (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    DocumentId UNIQUEIDENTIFIER,
+    State INT
+);
+
+CREATE TABLE EmailDocument (
+    DocumentId UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    SentDate DATETIME,
+    SenderEmail NVARCHAR(255),
+    [From] NVARCHAR(255)
+);
+
+CREATE TABLE DocumentOwner (
+    DocumentId UNIQUEIDENTIFIER,
+    DocumentOwnerItemId UNIQUEIDENTIFIER
+);
+
+CREATE TABLE DocumentOwnerItem (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY
+);
+
+CREATE TABLE Workgroup (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    ContactId UNIQUEIDENTIFIER
+);
+
+CREATE TABLE [User] (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    ContactId UNIQUEIDENTIFIER
+);
+
+CREATE TABLE Campaign (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    OwnerId UNIQUEIDENTIFIER,
+    IsActive BIT NOT NULL
+);
+
+CREATE TABLE Launch (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    OwnerId UNIQUEIDENTIFIER,
+    IsActive BIT NOT NULL
+);
+
+CREATE TABLE Lead (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    OwnerId UNIQUEIDENTIFIER,
+    IsActive BIT NOT NULL
+);
+
+CREATE TABLE Member (
+    Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    OwnerId UNIQUEIDENTIFIER,
+    IsActive BIT NOT NULL
+);
