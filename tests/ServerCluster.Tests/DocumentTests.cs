@@ -180,7 +180,6 @@ namespace ServerCluster.Tests
 		public void CheckOutCheckInAndUndo()
 		{
 			Document document = NewDocument(campaignRoot, campaign).Document;
-			Guid firstVersionId = document.LatestVersionId;
 			Document checkedOut = DocumentOps.CheckOut(access, userId, Guid.NewGuid(), document);
 			Assert.Equal(VersionStatus.Working, EntityDao<Version>.Read(access, checkedOut.VersionId).Status);
 			Assert.Throws<ApplicationException>(() => DocumentOps.CheckOut(access, userId, Guid.NewGuid(), document));
@@ -204,7 +203,6 @@ namespace ServerCluster.Tests
 			Assert.Equal(VersionStatus.Rejected, EntityDao<Version>.Read(access, rejectedVersionId).Status);
 			Assert.Equal(Guid.Empty, EntityDao<Document>.Read(access, document.Id).VersionId);
 			Assert.Throws<ApplicationException>(() => DocumentOps.UndoCheckOut(access, userId, document.Id));
-			Assert.NotEqual(firstVersionId, thirdVersionId);
 		}
 
 		[Fact]

@@ -11,6 +11,14 @@ namespace ServerCluster.Tests
 {
 	public class FolderTests : DatabaseTest
 	{
+		private readonly Entity campaign = new Entity(EntityType.Campaign, Guid.NewGuid());
+		private readonly Guid root;
+
+		public FolderTests()
+		{
+			root = NewRoot(campaign);
+		}
+
 		[Fact]
 		public void InsertRootFolderCopiesTheCategoriesForWorkgroupAndSystemOwners()
 		{
@@ -42,8 +50,6 @@ namespace ServerCluster.Tests
 		[Fact]
 		public void InsertReadRenameAndMoveFolders()
 		{
-			Entity campaign = new Entity(EntityType.Campaign, Guid.NewGuid());
-			Guid root = NewRoot(campaign);
 			Guid a = NewFolder(campaign, root, "A");
 			Guid b = NewFolder(campaign, root, "B");
 			Guid c = NewFolder(campaign, a, "C");
@@ -65,8 +71,6 @@ namespace ServerCluster.Tests
 		[Fact]
 		public void DeleteMovesTheChildrenUpAndFlagsTheRelation()
 		{
-			Entity campaign = new Entity(EntityType.Campaign, Guid.NewGuid());
-			Guid root = NewRoot(campaign);
 			Guid a = NewFolder(campaign, root, "A");
 			Guid c = NewFolder(campaign, a, "C");
 
