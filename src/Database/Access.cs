@@ -20,18 +20,12 @@ namespace PELDEBEX.ServerCluster.Database
 		public static string ConnectionString { get; set; }
 
 		/// <summary>
-		/// The name that the caller gave this access.
-		/// </summary>
-		public string Name { get; private set; }
-
-		/// <summary>
 		/// The open connection and the reader of the last query.
 		/// </summary>
 		public Connection Connection { get; private set; }
 
 		private Access(string name)
 		{
-			Name = name;
 			DbConnection dbConnection = Factory.CreateConnection();
 			dbConnection.ConnectionString = ConnectionString;
 			dbConnection.Open();

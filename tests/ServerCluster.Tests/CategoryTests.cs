@@ -24,7 +24,7 @@ namespace ServerCluster.Tests
 		{
 			DocumentCategory root = NewCategories();
 			Guid removed = EntityDao<DocumentCategory>.Insert(access, new DocumentCategory { ParentId = root.Id, CategoryName = "Old" });
-			access.ExecuteCommand("UPDATE DocumentCategory SET IsRemoved = 1 WHERE Id = @Id", With("Id", removed));
+			access.ExecuteCommand("UPDATE DocumentCategory SET IsRemoved = @IsRemoved WHERE Id = @Id", With("Id", removed, "IsRemoved", true));
 
 			IList<DocumentCategory> categories = DocumentCategoryOps.ReadAll(access);
 			Assert.Equal(new[] { "Contracts", "Documents", "Invoices", "Signed" }, categories.Select(c => c.CategoryName).OrderBy(n => n));
@@ -58,10 +58,10 @@ namespace ServerCluster.Tests
 			Guid contracts = NewFolder(campaign, campaignRoot, "CONTRACTS");
 			NewRoot(member);
 			NewRoot(lead);
-			access.ExecuteCommand("INSERT INTO Campaign (Id, OwnerId, IsActive) VALUES (@Id, @OwnerId, 1)", With("Id", campaign.Id, "OwnerId", Guid.NewGuid()));
-			access.ExecuteCommand("INSERT INTO Member (Id, OwnerId, IsActive) VALUES (@Id, @OwnerId, 1)", With("Id", member.Id, "OwnerId", Guid.NewGuid()));
-			access.ExecuteCommand("INSERT INTO Lead (Id, OwnerId, IsActive) VALUES (@Id, @OwnerId, 0)", With("Id", lead.Id, "OwnerId", Guid.NewGuid()));
-			access.ExecuteCommand("INSERT INTO Launch (Id, OwnerId, IsActive) VALUES (@Id, @OwnerId, 1)", With("Id", Guid.NewGuid(), "OwnerId", Guid.NewGuid()));
+			access.ExecuteCommand("INSERT INTO Campaign (Id, OwnerId, IsActive) VALUES (@Id, @OwnerId, @IsActive)", With("Id", campaign.Id, "OwnerId", Guid.NewGuid(), "IsActive", true));
+			access.ExecuteCommand("INSERT INTO Member (Id, OwnerId, IsActive) VALUES (@Id, @OwnerId, @IsActive)", With("Id", member.Id, "OwnerId", Guid.NewGuid(), "IsActive", true));
+			access.ExecuteCommand("INSERT INTO Lead (Id, OwnerId, IsActive) VALUES (@Id, @OwnerId, @IsActive)", With("Id", lead.Id, "OwnerId", Guid.NewGuid(), "IsActive", false));
+			access.ExecuteCommand("INSERT INTO Launch (Id, OwnerId, IsActive) VALUES (@Id, @OwnerId, @IsActive)", With("Id", Guid.NewGuid(), "OwnerId", Guid.NewGuid(), "IsActive", true));
 
 			Reports reports = new Reports();
 			DocumentCategoryOps.SyncFolder(reports);

@@ -140,7 +140,7 @@ namespace ServerCluster.Tests
 			Guid binaryFileId = Guid.NewGuid();
 			Guid id = NewDocument(campaignRoot, campaign, binaryFileId: binaryFileId).Document.Id;
 			Guid taskId = Guid.NewGuid();
-			access.ExecuteCommand("INSERT INTO ApplicationTask (Id, DocumentId, State) VALUES (@Id, @DocumentId, 1)", With("Id", taskId, "DocumentId", id));
+			access.ExecuteCommand("INSERT INTO ApplicationTask (Id, DocumentId, State) VALUES (@Id, @DocumentId, @State)", With("Id", taskId, "DocumentId", id, "State", 1));
 			Assert.Equal(taskId, DocumentOps.Read(access, id).TaskId);
 
 			Guid workingFileId = Guid.NewGuid();
@@ -218,7 +218,7 @@ namespace ServerCluster.Tests
 			Guid id = NewDocument(campaignRoot, campaign, NewTemplate(campaignRoot)).Document.Id;
 			DocumentFolderOps.Insert(access, new DocumentFolder { DocumentId = id, FolderId = leadRoot });
 			access.ExecuteCommand("INSERT INTO DocumentView (Id, DocumentId) VALUES (@Id, @DocumentId)", With("Id", Guid.NewGuid(), "DocumentId", id));
-			access.ExecuteCommand("INSERT INTO DocumentRelation (Id, DocumentId, EntityType, EntityId, RelationType) VALUES (@Id, @DocumentId, 'User', @UserId, 0)", With("Id", Guid.NewGuid(), "DocumentId", id, "UserId", userId));
+			access.ExecuteCommand("INSERT INTO DocumentRelation (Id, DocumentId, EntityType, EntityId, RelationType) VALUES (@Id, @DocumentId, @EntityType, @UserId, @RelationType)", With("Id", Guid.NewGuid(), "DocumentId", id, "EntityType", EntityType.User, "UserId", userId, "RelationType", 0));
 
 			DocumentOps.Delete(access, userId, id, leadRoot);
 			Assert.Equal(campaignRoot, Links(id).Single().FolderId);

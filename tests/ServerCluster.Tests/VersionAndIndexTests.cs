@@ -35,7 +35,7 @@ namespace ServerCluster.Tests
 			foreach ((Guid documentId, int days) in new[] { (current, -1), (stale, 1) })
 			{
 				Guid indexId = Guid.NewGuid();
-				access.ExecuteCommand("INSERT INTO IndexDefinition (Id, DocTemplateId, UsePropertyFormula, ModifiedTime) VALUES (@Id, @DocTemplateId, 0, @ModifiedTime)", With("Id", indexId, "DocTemplateId", templateId, "ModifiedTime", DateTime.UtcNow.AddDays(days)));
+				access.ExecuteCommand("INSERT INTO IndexDefinition (Id, DocTemplateId, UsePropertyFormula, ModifiedTime) VALUES (@Id, @DocTemplateId, @UsePropertyFormula, @ModifiedTime)", With("Id", indexId, "DocTemplateId", templateId, "UsePropertyFormula", false, "ModifiedTime", DateTime.UtcNow.AddDays(days)));
 				access.ExecuteCommand("INSERT INTO DocumentIndexItem (Id, DocumentId, IndexId) VALUES (@Id, @DocumentId, @IndexId)", With("Id", Guid.NewGuid(), "DocumentId", documentId, "IndexId", indexId));
 			}
 
