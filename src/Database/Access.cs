@@ -24,7 +24,7 @@ namespace PELDEBEX.ServerCluster.Database
 		/// </summary>
 		public Connection Connection { get; private set; }
 
-		private Access(string name)
+		private Access()
 		{
 			DbConnection dbConnection = Factory.CreateConnection();
 			dbConnection.ConnectionString = ConnectionString;
@@ -37,7 +37,7 @@ namespace PELDEBEX.ServerCluster.Database
 		/// </summary>
 		public static Access NewAccess(string name)
 		{
-			return new Access(name);
+			return new Access();
 		}
 
 		/// <summary>
