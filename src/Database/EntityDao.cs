@@ -53,14 +53,13 @@ namespace PELDEBEX.ServerCluster.Database
 		}
 
 		/// <summary>
-		/// Writes a new row; an empty Id is given a new Guid first.
+		/// Writes a new row, giving the entity a new Guid as its Id first.
 		/// </summary>
 		/// <returns>The id of the row.</returns>
 		public static Guid Insert(Access access, T entity)
 		{
 			PropertyInfo key = typeof(T).GetProperty("Id");
-			if ((Guid)key.GetValue(entity) == Guid.Empty)
-				key.SetValue(entity, Guid.NewGuid());
+			key.SetValue(entity, Guid.NewGuid());
 			PropertyInfo[] columns = Columns;
 			string names = String.Join(", ", columns.Select(p => $"[{p.Name}]"));
 			string values = String.Join(", ", columns.Select(p => $"@{p.Name}"));

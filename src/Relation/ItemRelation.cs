@@ -15,6 +15,13 @@ namespace PELDEBEX.ServerCluster.Relation
 		public Guid RightId { get; set; }
 		public bool IsRemoved { get; set; }
 
+		/// <summary>
+		/// A loaded DocumentRelation row's columns: the document is the right side, the entity the left.
+		/// </summary>
+		public Guid DocumentId { set { RightId = value; } }
+		public EntityType EntityType { set { LeftType = value; } }
+		public Guid EntityId { set { LeftId = value; } }
+
 		public ItemRelation()
 		{
 		}

@@ -42,8 +42,9 @@ namespace ServerCluster.Tests
 			DocumentCategoryOps.InsertRoot(access, new DocumentCategory { CategoryName = "Documents" });
 			Assert.Throws<Exception>(() => DocumentCategoryOps.InsertRoot(access, new DocumentCategory { CategoryName = "Other" }));
 
-			Guid id = Guid.NewGuid();
-			EntityDao<DocumentCategory>.Insert(access, new DocumentCategory { Id = id, ParentId = id, CategoryName = "Other" });
+			DocumentCategory other = new DocumentCategory { CategoryName = "Other" };
+			other.ParentId = EntityDao<DocumentCategory>.Insert(access, other);
+			EntityDao<DocumentCategory>.Update(access, other);
 			Assert.Throws<Exception>(() => DocumentCategoryOps.ReadRoot(access));
 		}
 

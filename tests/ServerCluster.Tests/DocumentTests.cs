@@ -33,6 +33,14 @@ namespace ServerCluster.Tests
 			return ItemRelationOps.Load(access, owner.EntityType, owner.Id, ItemType.Document, documentId);
 		}
 
+		/// <summary>
+		/// The DocumentRelation row that the larger program writes when a user checks a document out.
+		/// </summary>
+		private void CheckOutRelation(Guid documentId, Guid user)
+		{
+			access.ExecuteCommand("INSERT INTO DocumentRelation (Id, DocumentId, EntityType, EntityId, RelationType) VALUES (@Id, @DocumentId, @EntityType, @UserId, @RelationType)", With("Id", Guid.NewGuid(), "DocumentId", documentId, "EntityType", EntityType.User, "UserId", user, "RelationType", 0));
+		}
+
 		[Fact]
 		public void InsertWritesTheDocumentWithItsFirstVersion()
 		{
@@ -122,14 +130,12 @@ namespace ServerCluster.Tests
 			Assert.Null(Relation(campaign, id));
 			Assert.NotNull(Relation(lead, id));
 
-			DocumentLong copy = new DocumentLong
-			{
-				Document = new Document { Name = documentLong.Document.Name },
-				FolderShort = new FolderShort { FolderId = campaignRoot },
-				ItemRelation = new List<ItemRelation> { new ItemRelation(campaign.EntityType, campaign.Id, ItemType.Document, Guid.Empty) }
-			};
+			DocumentLong copy = DocumentOps.Read(access, userId, id, Guid.Empty);
+			copy.FolderShort = new FolderShort { FolderId = campaignRoot };
+			copy.ItemRelation = new List<ItemRelation> { new ItemRelation(campaign.EntityType, campaign.Id, ItemType.Document, Guid.Empty) };
 			Guid copyId = DocumentOps.MoveSpecial(access, userId, copy, Relation(lead, id), new VersionRequest { VersionLabel = "1.0" }).Document.Id;
 			Assert.NotEqual(id, copyId);
+			Assert.Equal(campaignRoot, Links(copyId).Single().FolderId);
 			Assert.Null(Relation(lead, id));
 			Assert.NotNull(Relation(campaign, copyId));
 		}
@@ -218,7 +224,7 @@ namespace ServerCluster.Tests
 			Guid id = NewDocument(campaignRoot, campaign, NewTemplate(campaignRoot)).Document.Id;
 			DocumentFolderOps.Insert(access, new DocumentFolder { DocumentId = id, FolderId = leadRoot });
 			access.ExecuteCommand("INSERT INTO DocumentView (Id, DocumentId) VALUES (@Id, @DocumentId)", With("Id", Guid.NewGuid(), "DocumentId", id));
-			access.ExecuteCommand("INSERT INTO DocumentRelation (Id, DocumentId, EntityType, EntityId, RelationType) VALUES (@Id, @DocumentId, @EntityType, @UserId, @RelationType)", With("Id", Guid.NewGuid(), "DocumentId", id, "EntityType", EntityType.User, "UserId", userId, "RelationType", 0));
+			CheckOutRelation(id, userId);
 
 			DocumentOps.Delete(access, userId, id, leadRoot);
 			Assert.Equal(campaignRoot, Links(id).Single().FolderId);
@@ -229,6 +235,25 @@ namespace ServerCluster.Tests
 			DocumentOps.Delete(access, userId, id, campaignRoot);
 			Assert.Empty(Links(id));
 			Assert.True(Relation(campaign, id).IsRemoved);
+		}
+
+		[Fact]
+		public void LoadAllCheckedOutGivesEachOfTheUsersDocumentsWithItsRelations()
+		{
+			Guid first = NewDocument(campaignRoot, campaign).Document.Id;
+			Guid second = NewDocument(campaignRoot, campaign).Document.Id;
+			NewDocument(campaignRoot, campaign);
+			Guid otherUser = Guid.NewGuid();
+			CheckOutRelation(first, userId);
+			CheckOutRelation(second, userId);
+			CheckOutRelation(second, otherUser);
+
+			IDictionary<Guid, IList<ItemRelation>> documents = DocumentOps.LoadAllCheckedOut(access, userId).ToDictionary(d => d.Document.Id, d => d.ItemRelation);
+			Assert.Equal(new[] { first, second }.OrderBy(g => g), documents.Keys.OrderBy(g => g));
+			ItemRelation relation = documents[first].Single();
+			Assert.Equal((EntityType.User, userId, first), (relation.LeftType, relation.LeftId, relation.RightId));
+			Assert.Equal(new[] { userId, otherUser }.OrderBy(g => g), documents[second].Select(r => r.LeftId).OrderBy(g => g));
+			Assert.Empty(DocumentOps.LoadAllCheckedOut(access, Guid.NewGuid()));
 		}
 	}
 }
