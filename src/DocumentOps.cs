@@ -305,11 +305,11 @@ namespace PELDEBEX.ServerCluster.Document
 		{
 			//Read Document
 			Document document = EntityDao<Document>.Read(access, documentId);
-			// Check-out state is tested by CheckoutDate here, while CheckIn tests CheckoutUserId;
-			// both are reset together so either marks a checked-out document.
-			if (document.CheckoutDate == DateTime.MinValue)
+			// Only the user who checked the document out may undo it; CheckoutDate marks a document
+			// that is checked out.
+			if (document.CheckoutDate == DateTime.MinValue || document.CheckoutUserId != userId)
 			{
-				throw new System.ApplicationException("Document is not checked out");
+				throw new System.ApplicationException("Document is not checked out by this user");
 			}
 
 			//modify version to reflect the rejected file

@@ -43,7 +43,9 @@ namespace PELDEBEX.ServerCluster.Document
                         ,dbo.Document.Name
                         ,dbo.Document.Number
                         ,dbo.Document.State
-                        ,dbo.Document.State,
+                        ,dbo.Document.DocumentNo
+                        ,dbo.Document.PrimaryVersionId
+                        ,dbo.DocumentIndexItem.TextValue,
                         dbo.CreateCsv
                         (
                             dbo.RelationInfo
@@ -73,7 +75,7 @@ namespace PELDEBEX.ServerCluster.Document
                         ,dbo.Document.Modifier,
                         (
                             SELECT TOP(1)
-                                IndexId,TextValue,DateTimeValue,NumberValue
+                                IndexId
                             FROM
                                 DocumentIndexItem
                             WHERE
@@ -129,7 +131,7 @@ namespace PELDEBEX.ServerCluster.Document
                             ,''), 128))) AS 'TypesLine'
                         ,DocumentOwnerItem.Id AS 'InternalPartnerCompanyId'
                         ,(
-                            SELECT
+                            SELECT TOP(1)
                                 CASE Count
                                     WHEN '1' THEN Name
                                     ELSE '(Multi-Revision)'
@@ -193,11 +195,11 @@ namespace PELDEBEX.ServerCluster.Document
                               END
                 UNION
                 SELECT
-                    dbo.Document.Id
-                    ,dbo.Document.PartNo
+                    Id
+                    ,PartNo
                     , PrimaryVersionId AS VersionId
                     ,CASE
-                        WHEN (BaseIndexes.NumberValue != '') THEN BaseIndexes.NumberValue
+                        WHEN (NumberValue != '') THEN NumberValue
                         ELSE Name
                         END AS Name
                     ,State
@@ -223,7 +225,9 @@ namespace PELDEBEX.ServerCluster.Document
                             ,dbo.Document.Name
                             ,dbo.Document.PartNo
                             ,dbo.Document.State
-                            ,dbo.Document.State
+                            ,dbo.Document.PrimaryVersionId
+                            ,dbo.DocumentIndexItem.TextValue
+                            ,dbo.DocumentIndexItem.NumberValue
                             ,dbo.CreateCsv
                             (
                                 dbo.RelationInfo
@@ -245,7 +249,7 @@ namespace PELDEBEX.ServerCluster.Document
                             ,dbo.Document.Modifier
                             ,(
                                 SELECT TOP(1)
-                                    IndexId,TextValue,DateTimeValue,NumberValue
+                                    IndexId
                                 FROM
                                     DocumentIndexItem
                                 WHERE
@@ -295,7 +299,7 @@ namespace PELDEBEX.ServerCluster.Document
                             ,DocumentOwnerItem.Id -- debug null aja
                             AS 'InternalPartnerCompanyId'
                             ,(
-                                SELECT
+                                SELECT TOP(1)
                                     CASE
                                         Count WHEN '1' THEN Name
                                         ELSE '(Multi-Revision)'
@@ -304,6 +308,10 @@ namespace PELDEBEX.ServerCluster.Document
                                     Version
                                 WHERE
                                     DocumentId=VersionInstances.DocumentId
+                                AND
+                                    IsBeta <> 1
+                                AND
+                                    Prev = '{IdConstants.EmptyId}'
                             ) 'VersionText'
                         FROM
                             dbo.DocumentIndexItem
@@ -338,7 +346,7 @@ namespace PELDEBEX.ServerCluster.Document
                         INNER JOIN
                             dbo.DocumentOwner
                         ON
-                            dbo.Document.Id = dbo.DocumentOwner.DocumentOwnerItemId -- kemungkinanan DocumentOwnerItemId diganti jadi HolderOwner trs join dgn DocumentOwnerInstance
+                            dbo.Document.Id = dbo.DocumentOwner.DocumentId
                         LEFT OUTER JOIN
                             dbo.DocumentOwnerItem
                         ON
@@ -431,8 +439,8 @@ namespace PELDEBEX.ServerCluster.Document
                         + CASE(ISNULL(dbo.DocumentTemplate.Extension,''))
                             WHEN '' THEN + ' META SEPARATOR ' + dbo.TemplateByDocId(dbo.Document.Id)
                         ELSE  + ' META SEPARATOR ' + dbo.TemplateByDocId(dbo.Document.Id)
-                        + ' META SEPARATOR ' + (SELECT Name from [dbo].[VERSION] where  [Version].DocumentId = [Document].Id
-                        AND IsBeta <>1)
+                        + ' META SEPARATOR ' + (SELECT TOP(1) Name from [dbo].[VERSION] where  [Version].DocumentId = [Document].Id
+                        AND IsBeta <>1 ORDER BY [Version].Created DESC)
                         END	,dbo.Document.Id ,default)) 'RelatedObjects'
                     ,dbo.DocumentCount (dbo.Document.Id ,43) AS 'RelatedObjectsCount'
                     ,dbo.Document.Created
@@ -471,9 +479,9 @@ namespace PELDEBEX.ServerCluster.Document
                         WHEN 3 THEN 'Released'
                         ELSE ''
                     END AS StateText
-                    ,CASE (BaseIndexes.NumberValue)
+                    ,CASE (dbo.DocumentIndexItem.NumberValue)
                         WHEN '' THEN dbo.Document.Name
-                        ELSE BaseIndexes.NumberValue
+                        ELSE dbo.DocumentIndexItem.NumberValue
                     END AS 'Name'
                     ,dbo.Document.State
                     ,dbo.Document.State
@@ -519,12 +527,12 @@ namespace PELDEBEX.ServerCluster.Document
                         +RTRIM(LTRIM(CONVERT(CHAR, IsNULL(dbo.DocumentIndexItem.TextValue,''), 128)))
                         -- Reza ditambah untuk hot fix agar nama file ada di typeLine
                         +CASE(ISNULL(dbo.DocumentTemplate.Extension,''))
-                            WHEN '' THEN 'META SEPARATOR' + dbo.TemplateByDocId(dbo.Document.Id)
+                            WHEN '' THEN ' META SEPARATOR ' + dbo.TemplateByDocId(dbo.Document.Id)
                             ELSE + ' META SEPARATOR ' + dbo.TemplateByDocId(dbo.Document.Id)
                                 +' META SEPARATOR '
-                                + ( SELECT Name from [dbo].[Version]
+                                + ( SELECT TOP(1) Name from [dbo].[Version]
                                     where  [Version].DocumentId = [Document].Id
-                                    AND IsBeta <>1)
+                                    AND IsBeta <>1 ORDER BY [Version].Created DESC)
                         END
                     ,dbo.Document.Id
                     ,default)) [RelatedObjects]
@@ -647,9 +655,8 @@ namespace PELDEBEX.ServerCluster.Document
             ";
 
             /// <summary>
-            /// ChildCount counts rows whose Id equals this folder's ParentId, excluding the folder
-            /// itself. For any non-root folder this is 1, or 0 when the parent is removed. The
-            /// query does not filter removed folders or removed relations.
+            /// ChildCount counts the folder's non-removed direct children, excluding the folder
+            /// itself. The query does not filter removed folders or removed relations.
             /// </summary>
             public static readonly string ReadAllQuery = @"
                 SELECT
@@ -670,7 +677,7 @@ namespace PELDEBEX.ServerCluster.Document
                         FROM
                             Folder SubFolder
                         WHERE
-                            Folder.ParentId = SubFolder.Id
+                            SubFolder.ParentId = Folder.Id
                         AND
                             Folder.Id <> SubFolder.Id
                         AND

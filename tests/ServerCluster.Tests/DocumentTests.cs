@@ -205,6 +205,7 @@ namespace ServerCluster.Tests
 			Assert.Equal(2, EntityDao<Document>.Read(access, document.Id).VersionCount);
 
 			Guid rejectedVersionId = DocumentOps.CheckOut(access, userId, Guid.NewGuid(), document).VersionId;
+			Assert.Throws<ApplicationException>(() => DocumentOps.UndoCheckOut(access, Guid.NewGuid(), document.Id));
 			DocumentOps.UndoCheckOut(access, userId, document.Id);
 			Assert.Equal(VersionStatus.Rejected, EntityDao<Version>.Read(access, rejectedVersionId).Status);
 			Assert.Equal(Guid.Empty, EntityDao<Document>.Read(access, document.Id).VersionId);

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using PELDEBEX.ServerCluster.Common;
 using PELDEBEX.ServerCluster.Database;
@@ -55,6 +57,12 @@ namespace ServerCluster.Tests
 			Guid c = NewFolder(campaign, a, "C");
 
 			Assert.Equal(4, FolderOps.ReadAll(access, campaign).Count);
+			access.Query(Queries.Folder.ReadAllQuery, With("EntityType", campaign.EntityType, "EntityId", campaign.Id), 30);
+			var childCounts = new Dictionary<Guid, long>();
+			using (IDataReader reader = access.Connection.ADOReader)
+				while (reader.Read())
+					childCounts[reader.GetGuid(0)] = reader.GetInt64(reader.GetOrdinal("ChildCount"));
+			Assert.Equal((2L, 1L, 0L), (childCounts[root], childCounts[a], childCounts[c]));
 			Assert.Equal(campaign.Id, FolderOps.LoadAllRelatedEntities(access, c).Single().Id);
 			FolderOps.Rename(access, a, "A2");
 			Assert.Equal(new[] { "A2", "B" }, FolderOps.FoldersFromParentId(access, root).Select(f => f.Name).OrderBy(n => n));
