@@ -31,9 +31,7 @@ namespace PELDEBEX.ServerCluster.Document
         {
             var relations = ItemRelationOps.LoadAll(access, ItemType.Folder, folderId);
 
-            var result = relations.Select(e => new Object.Entity(e.LeftType, e.LeftId)).ToList();
-
-            return result;
+            return relations.Select(e => new Object.Entity(e.LeftType, e.LeftId)).ToList();
         }
 
         /// <summary>
@@ -47,8 +45,7 @@ namespace PELDEBEX.ServerCluster.Document
             param.Add("EntityType", entity.EntityType.ToString());
             param.Add("EntityId", entity.Id);
 
-            var folders = EntityDao<Folder>.LoadAll(access, query, param, 120);
-            return folders;
+            return EntityDao<Folder>.LoadAll(access, query, param, 120);
         }
 
         /// <summary>
@@ -62,21 +59,16 @@ namespace PELDEBEX.ServerCluster.Document
             param.Add("EntityType", entity.EntityType.ToString());
             param.Add("EntityId", entity.Id);
 
-            var result = EntityDao.Load<FolderShort>(access, query, param, 30);
-
-            return result;
+            return EntityDao.Load<FolderShort>(access, query, param, 30);
         }
 
         public static IList<FolderShort> FoldersFromParentId(Access access, Guid parentId)
         {
             var param = new Parameters();
             var query = Queries.Folder.FoldersFromParentIdQuery;
-            param.Clear();
             param.Add("ParentId", parentId);
 
-            var result = EntityDao.LoadAll<FolderShort>(access, query, param, 120);
-
-            return result;
+            return EntityDao.LoadAll<FolderShort>(access, query, param, 120);
         }
 
         /// <summary>
@@ -128,8 +120,7 @@ namespace PELDEBEX.ServerCluster.Document
             var query = Queries.Folder.DocumentsFromFolderIdQuery;
             param.Add("FolderId", folderId);
 
-            var desserializedDocuments = EntityDao<Document>.LoadAll(access, query, param, 120);
-            return desserializedDocuments;
+            return EntityDao<Document>.LoadAll(access, query, param, 120);
         }
 
         /// <summary>
@@ -164,29 +155,29 @@ namespace PELDEBEX.ServerCluster.Document
             _log.LogDebug("Owner type: {0}", owner.EntityType);
             if (ownerId != Guid.Empty)
             {
-                var categorys = DocumentCategoryOps.ReadAll(access);
+                var categories = DocumentCategoryOps.ReadAll(access);
 
                 // Two passes are needed because a category's parent may appear later in the list,
                 // so every folder Id must exist before any ParentId can be set. The hashtable maps
                 // a category Id to its position in both arrays.
-                var folders = new Folder[categorys.Count];
-                Hashtable ht = new Hashtable();
+                var folders = new Folder[categories.Count];
+                Hashtable categoryPositions = new Hashtable();
                 Guid rootId = Guid.Empty;
-                for (var i = 0; i < categorys.Count; i++)
+                for (var i = 0; i < categories.Count; i++)
                 {
-                    ht[categorys[i].Id] = i;
+                    categoryPositions[categories[i].Id] = i;
                     folders[i] = new Folder();
                     folders[i].OwnerId = ownerId;
-                    folders[i].Name = categorys[i].CategoryName;
+                    folders[i].Name = categories[i].CategoryName;
                     folders[i].Id = Insert(access, folders[i], entity);
                     _log.LogDebug($"{folders[i].Name}({folders[i].Id}) is created");
                 }
-                for (var i = 0; i < categorys.Count; i++)
+                for (var i = 0; i < categories.Count; i++)
                 {
                     // The unboxing cast throws when a category's ParentId is not among the loaded
                     // categories, for example a removed parent. Such a failure leaves the folders
                     // already inserted in place.
-                    int parentPos = (int)ht[categorys[i].ParentId];
+                    int parentPos = (int)categoryPositions[categories[i].ParentId];
                     folders[i].ParentId = folders[parentPos].Id;
                     _log.LogDebug($"{folders[i].Name}({folders[i].Id}).ParentId = {folders[i].ParentId}");
 
