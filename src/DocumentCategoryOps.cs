@@ -138,57 +138,57 @@ namespace PELDEBEX.ServerCluster.Document
 					token.ThrowIfCancellationRequested();
 				// The category paths are built once and reused for every entity.
 				IList<string> lines = GetLine(ReadAll(access));
-				IList<OwnerEntity> ownerEntities1 = ReadOwnerEntity(access, EntityType.Campaign);
+				IList<OwnerEntity> campaigns = ReadOwnerEntity(access, EntityType.Campaign);
 				if (progress != null)
 					progress.Report(new AsyncRequestProgress(AsyncRequestStatus.Information, 0, 100, "Os Componentes das Campanhas..."));
-				int i = ownerEntities1.Count;
-				int j = 0;
-				foreach (OwnerEntity ownerEntity in ownerEntities1)
+				int total = campaigns.Count;
+				int current = 0;
+				foreach (OwnerEntity ownerEntity in campaigns)
 				{
 					if (progress != null)
-						progress.Report(new AsyncRequestProgress(AsyncRequestStatus.Information, j++, i, "Os Componentes das Campanhas..."));
+						progress.Report(new AsyncRequestProgress(AsyncRequestStatus.Information, current++, total, "Os Componentes das Campanhas..."));
 					if (token.IsCancellationRequested == true)
 						token.ThrowIfCancellationRequested();
 					Object.Entity entity = new Object.Entity { EntityType = EntityType.Campaign, Id = ownerEntity.Id };
 					ParseLine(access, entity, ownerEntity.OwnerId, lines);
 				}
-				IList<OwnerEntity> ownerEntities2 = ReadOwnerEntity(access, EntityType.Launch);
+				IList<OwnerEntity> launches = ReadOwnerEntity(access, EntityType.Launch);
 				if (progress != null)
 					progress.Report(new AsyncRequestProgress(AsyncRequestStatus.Information, 0, 100, "Os Componentes dos Lançamentos..."));
-				i = ownerEntities2.Count;
-				j = 0;
-				foreach (OwnerEntity ownerEntity in ownerEntities2)
+				total = launches.Count;
+				current = 0;
+				foreach (OwnerEntity ownerEntity in launches)
 				{
 					if (progress != null)
-						progress.Report(new AsyncRequestProgress(AsyncRequestStatus.Information, j++, i, "Os Componentes dos Lançamentos..."));
+						progress.Report(new AsyncRequestProgress(AsyncRequestStatus.Information, current++, total, "Os Componentes dos Lançamentos..."));
 					if (token.IsCancellationRequested == true)
 						token.ThrowIfCancellationRequested();
 					Object.Entity entity = new Object.Entity { EntityType = EntityType.Launch, Id = ownerEntity.Id };
 					ParseLine(access, entity, ownerEntity.OwnerId, lines);
 				}
-				IList<OwnerEntity> ownerEntities3 = ReadOwnerEntity(access, EntityType.Lead);
+				IList<OwnerEntity> leads = ReadOwnerEntity(access, EntityType.Lead);
 				if (progress != null)
 					progress.Report(new AsyncRequestProgress(AsyncRequestStatus.Information, 0, 100, "Os Componentes dos Melhores Lendas..."));
-				i = ownerEntities3.Count;
-				j = 0;
-				foreach (OwnerEntity ownerEntity in ownerEntities3)
+				total = leads.Count;
+				current = 0;
+				foreach (OwnerEntity ownerEntity in leads)
 				{
 					if (progress != null)
-						progress.Report(new AsyncRequestProgress(AsyncRequestStatus.Information, j++, i, "Os Componentes dos Melhores Lendas..."));
+						progress.Report(new AsyncRequestProgress(AsyncRequestStatus.Information, current++, total, "Os Componentes dos Melhores Lendas..."));
 					if (token.IsCancellationRequested == true)
 						token.ThrowIfCancellationRequested();
 					Object.Entity entity = new Object.Entity { EntityType = EntityType.Lead, Id = ownerEntity.Id };
 					ParseLine(access, entity, ownerEntity.OwnerId, lines);
 				}
-				IList<OwnerEntity> ownerEntities4 = ReadOwnerEntity(access, EntityType.Member);
+				IList<OwnerEntity> members = ReadOwnerEntity(access, EntityType.Member);
 				if (progress != null)
 					progress.Report(new AsyncRequestProgress(AsyncRequestStatus.Information, 0, 100, "Os Componentes do Membro..."));
-				i = ownerEntities4.Count;
-				j = 0;
-				foreach (OwnerEntity ownerEntity in ownerEntities4)
+				total = members.Count;
+				current = 0;
+				foreach (OwnerEntity ownerEntity in members)
 				{
 					if (progress != null)
-						progress.Report(new AsyncRequestProgress(AsyncRequestStatus.Information, j++, i, "Os Componentes do Membro..."));
+						progress.Report(new AsyncRequestProgress(AsyncRequestStatus.Information, current++, total, "Os Componentes do Membro..."));
 					if (token.IsCancellationRequested == true)
 						token.ThrowIfCancellationRequested();
 					Object.Entity entity = new Object.Entity { EntityType = EntityType.Member, Id = ownerEntity.Id };
