@@ -23,12 +23,16 @@ namespace PELDEBEX.ServerCluster.Document
             return EntityDao<DocumentFolder>.Load(access, sql, parameters);
         }
 
+        /// <summary>
+        /// The relink happens only after the checks pass. If no row links the document to the old
+        /// folder, nothing is written.
+        /// </summary>
         public static void Update(Access access, Guid documentId, Guid oldFolderId, Guid newFolderId)
         {
             var newItems = FolderOps.LoadAllRelatedEntities(access, newFolderId);
-            foreach (var i in newItems)
+            foreach (var entity in newItems)
             {
-                var newFolders = FolderOps.ReadAll(access, i);
+                var newFolders = FolderOps.ReadAll(access, entity);
                 if (newFolders.All(m => m.Id != oldFolderId))
                 {
                     foreach (var link in DocumentOps.FindDocumentLink(access, documentId))
@@ -58,9 +62,9 @@ namespace PELDEBEX.ServerCluster.Document
         public static void Insert(Access access, DocumentFolder documentFolder)
         {
             var items = FolderOps.LoadAllRelatedEntities(access, documentFolder.FolderId);
-            foreach (var i in items)
+            foreach (var entity in items)
             {
-                var folders = FolderOps.ReadAll(access, i);
+                var folders = FolderOps.ReadAll(access, entity);
                 foreach (var link in DocumentOps.FindDocumentLink(access, documentFolder.DocumentId))
                 {
                     if (folders.Any(m => m.Id == link.FolderId))
