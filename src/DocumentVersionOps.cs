@@ -14,11 +14,8 @@ namespace PELDEBEX.ServerCluster.Document
         {
             Parameters parameters = new Parameters();
             string query = Queries.DocumentVersion.VersionsFromDocumentIdQuery;
-            parameters.Clear();
-            {
-                parameters.Add("@DocumentId", documentId);
-                return EntityDao<Version>.LoadAll(access, query, parameters);
-            }
+            parameters.Add("@DocumentId", documentId);
+            return EntityDao<Version>.LoadAll(access, query, parameters);
         }
         /// <summary>
         /// Deleting a link that does not exist is a no-op rather than an error.
@@ -40,9 +37,9 @@ namespace PELDEBEX.ServerCluster.Document
             Parameters parameters = new Parameters();
             string query = Queries.DocumentVersion.LoadByDocumentId;
             parameters.Add("@DocumentId", documentId);
-            foreach (DocumentVersion documentversion in EntityDao<DocumentVersion>.LoadAll(access, query, parameters))
+            foreach (DocumentVersion documentVersion in EntityDao<DocumentVersion>.LoadAll(access, query, parameters))
             {
-                EntityDao<DocumentVersion>.Delete(access, documentversion);
+                EntityDao<DocumentVersion>.Delete(access, documentVersion);
             }
         }
         /// <summary>
