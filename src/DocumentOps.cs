@@ -354,9 +354,7 @@ namespace PELDEBEX.ServerCluster.Document
 			Parameters parameters = new Parameters();
 
 			parameters.Add(Tags.DocumentId, document.Id);
-			Guid taskId = EntityDao.Load<Guid>(access, query, parameters);
-
-			document.TaskId = taskId;
+			document.TaskId = EntityDao.Load<Guid>(access, query, parameters);
 
 			return (document);
 		}
@@ -434,7 +432,6 @@ namespace PELDEBEX.ServerCluster.Document
 		{
 			Parameters parameters = new Parameters();
 			string query = Queries.Folder.FindDocumentLinkQuery;
-			parameters.Clear();
 			parameters.Add(Tags.DocumentId, documentId);
 
 			return (EntityDao<DocumentFolder>.LoadAll(access, query, parameters));
