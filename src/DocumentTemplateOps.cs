@@ -9,7 +9,7 @@ namespace PELDEBEX.ServerCluster.Document
 		/// </summary>
 		public static DocumentTemplateLong Read(Access access, string ext)
 		{
-			return new DocumentTemplateLong { DocumentTemplate = Read_(access, ext) };
+			return new DocumentTemplateLong { DocumentTemplate = LoadByExtension(access, ext) };
 		}
 
 		/// <summary>
@@ -17,11 +17,11 @@ namespace PELDEBEX.ServerCluster.Document
 		/// </summary>
 		public static void Delete(Access access, string ext)
 		{
-			DocumentTemplate documentTemplate = Read_(access, ext);
+			DocumentTemplate documentTemplate = LoadByExtension(access, ext);
 			EntityDao<DocumentTemplate>.Delete(access, documentTemplate);
 		}
 
-		private static DocumentTemplate Read_(Access access, string ext)
+		private static DocumentTemplate LoadByExtension(Access access, string ext)
 		{
 			string query = Queries.DocumentTemplate.LoadByExtQuery;
 			Parameters parameters = new Parameters();
